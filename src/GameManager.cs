@@ -35,12 +35,16 @@ public class GameManager : MonoBehaviour
 	public virtual void ResetGame()
 	{
 		_gameUIShared.Reset();
+		// The shared countdown must not start a game that was left.
+		_gameUIShared.CountDown.OnCountDownFinished -= StartGame;
 	}
 
 	public virtual void NewGame(e_Difficulty difficulty)
 	{
 		_solvedManually = false;
 		_difficulty = difficulty;
+		// Each game subscribes StartGame again below, so only one subscription stays.
+		_gameUIShared.CountDown.OnCountDownFinished -= StartGame;
 
 		gameObject.SetActive(true);
 

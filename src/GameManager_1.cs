@@ -14,8 +14,7 @@ public class GameManager_1 : GameManager
         SetupTiles(tiles);
 
         _gameUIShared.CountDown.StartCountdown();
-        // This subscribes on every NewGame, so StartGame can run more than once per countdown
-        // unless the handler is cleared elsewhere.
+        // This subscribes on every NewGame; the base NewGame has dropped the earlier subscription.
         _gameUIShared.CountDown.OnCountDownFinished += StartGame;
 
         _gameUIShared.SetHighScore(PlayerPrefs.GetInt($"ScoreGame_1_{_difficulty}", 0));
