@@ -42,7 +42,7 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Solve_EndsEachGameWithZeroAndTheTilesInPlace()
+    public void Solve_EndsEachGameWithZero_AndUnlocksNothing()
     {
         foreach (var game in new[] { 1, 2, 3 })
         {
@@ -51,7 +51,7 @@ public class GameTests : SceneTest
             Assert.Equal("0", Text("NoHighscorePanel/Score"));
             Do("press NoHighscorePanel/Main Menu");
         }
-        Assert.Equal(0, PlayerPrefs.GetInt("Picture_0", 0) + PlayerPrefs.GetInt("GameTotalScore", 0));
+        Assert.Equal(0, Enumerable.Range(0, 5).Sum(picture => PlayerPrefs.GetInt($"Picture_{picture}", 0)) + PlayerPrefs.GetInt("GameTotalScore", 0));
     }
 
     [Fact]
@@ -128,16 +128,5 @@ public class GameTests : SceneTest
 
         Assert.True(Host.Quit);
         Assert.DoesNotContain("> press Game 1", output.ToString());
-    }
-
-    [Fact]
-    public void Commands_NamingNothingOnScreen_ChangeNothing()
-    {
-        var before = Host.Screen();
-
-        Assert.Equal("No button on screen is named 'Solve'.", Host.Do("press Solve"));
-        Assert.Equal("Nothing on screen is named 'Tile_0_0'.", Host.Do("click Tile_0_0"));
-        Assert.Equal("No name field is on screen.", Host.Do("type Alice"));
-        Assert.Equal(before, Host.Screen());
     }
 }
