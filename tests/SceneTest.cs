@@ -121,7 +121,7 @@ public abstract class SceneTest : IDisposable
         {
             var x = (int)Math.Round((tile.Rect.x - GameScene.GridLeft) / tile.Rect.width);
             var y = (int)Math.Round((GameScene.GridTop - tile.Rect.y) / tile.Rect.height) - 1;
-            board[x + 3 * y] = (char)('0' + tile.Path[^3] - '0' + 3 * (tile.Path[^1] - '0'));
+            board[x + 3 * y] = (char)(tile.Path[^3] + 3 * (tile.Path[^1] - '0'));
         }
         return new string(board);
     }

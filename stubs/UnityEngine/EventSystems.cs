@@ -45,7 +45,7 @@ namespace UnityEngine.EventSystems
             var drawn = new List<(int order, GameObject gameObject)>();
             foreach (var root in GameObject.roots.ToArray())
                 Collect(root, null, drawn);
-            return drawn.Select((entry, index) => (entry, index)).OrderBy(e => e.entry.order).ThenBy(e => e.index).Select(e => e.entry.gameObject).ToList();
+            return drawn.OrderBy(entry => entry.order).Select(entry => entry.gameObject).ToList();
         }
 
         private static void Collect(GameObject gameObject, Canvas canvas, List<(int, GameObject)> drawn)
