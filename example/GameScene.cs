@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DragAndDrop;
 using TMPro;
 using UnityEngine;
@@ -169,12 +168,7 @@ public sealed class GameScene
     private static T Set<T>(T target, params (string field, object value)[] fields)
     {
         foreach (var (field, value) in fields)
-        {
-            FieldInfo info = null;
-            for (var type = target.GetType(); info == null; type = type.BaseType)
-                info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            info.SetValue(target, value);
-        }
+            JsonUtility.Field(target.GetType(), field).SetValue(target, value);
         return target;
     }
 
