@@ -72,13 +72,17 @@ public sealed class GameScene
         var highscore = Picture("HighscorePanel", game.transform, 560, 240, 800, 600).gameObject;
         var highscorePanel = highscore.AddComponent<HighscorePanel>();
         NameField = Text("Name", highscore.transform, 300, 300, 200, "");
+        var save = Button("Save", highscore.transform, 300, 150, highscorePanel.OnSaveScore).gameObject;
+        // The name field and the Save button start hidden: the panel shows them for a place on the leaderboard.
+        NameField.gameObject.SetActive(false);
+        save.SetActive(false);
         Set(highscorePanel, ("_game1Text", Text("Game", highscore.transform, 300, 520, 300, "")),
             ("_score", Text("Score", highscore.transform, 300, 460, 200, "")),
             ("_scoreTotal", Text("Total", highscore.transform, 300, 400, 200, "")),
             ("_nameText", NameField), ("_inputTextField", NameField.gameObject), ("_uiMainMenu", mainMenu),
             ("_leaderBoardPart", Text("Leaderboard", highscore.transform, 300, 360, 400, "A place on the leaderboard!").gameObject),
             ("_notLeaderBoard", Text("No Leaderboard", highscore.transform, 300, 360, 400, "Not enough for the leaderboard").gameObject),
-            ("_saveButton", Button("Save", highscore.transform, 300, 150, highscorePanel.OnSaveScore).gameObject));
+            ("_saveButton", save));
         Button("Main Menu", highscore.transform, 300, 50, highscorePanel.OnMainMenuBtn);
 
         var noHighscore = Picture("NoHighscorePanel", game.transform, 560, 240, 800, 600).gameObject;

@@ -53,6 +53,7 @@ public class GameManager : MonoBehaviour
 
 		_gameUIShared.Init(this, difficulty);
 		_gameUIShared.HighscorePanel.Deactivate();
+		_gameUIShared.NoHighscorePanel.Deactivate();
 		_gameUIShared.EnableCanvas();
 	}
 

@@ -36,8 +36,8 @@ public class LeaderBoardPanel : MonoBehaviour
         HighscoreDataEntry[] highscoreDataEntries = 
             SaveManager.Instance.HighscoreList;
 
-        // Rank is 1-based. The list must not be longer than _leaderBoardEntries.
-        for (int i = 0, length = highscoreDataEntries.Length; i < length; 
+        // Rank is 1-based.
+        for (int i = 0, length = highscoreDataEntries.Length; i < length && i < _leaderBoardEntries.Length; 
             i++)
         {
             _leaderBoardEntries[i].SetEntry(highscoreDataEntries[i], i + 1);

@@ -95,8 +95,8 @@ public class SaveManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Only games 1 and 2 are stored here; any other number returns false without saving, and ties
-    /// with the stored best do not count as new.
+    /// Games 1 to 3 are stored here; any other number returns false without saving, and ties with
+    /// the stored best do not count as new.
     /// </summary>
     public bool IsNewScore(int gameNr, int score, e_Difficulty difficulty)
     {
@@ -114,6 +114,15 @@ public class SaveManager : MonoBehaviour
             if (score > PlayerPrefs.GetInt($"ScoreGame_2_{difficulty}", 0))
             {
                 PlayerPrefs.SetInt($"ScoreGame_2_{difficulty}", score);
+                CalculateNewTotal();
+                return true;
+            }
+        }
+        else if (gameNr == 3)
+        {
+            if (score > PlayerPrefs.GetInt($"ScoreGame_3_{difficulty}", 0))
+            {
+                PlayerPrefs.SetInt($"ScoreGame_3_{difficulty}", score);
                 CalculateNewTotal();
                 return true;
             }

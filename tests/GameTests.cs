@@ -30,15 +30,18 @@ public class GameTests : SceneTest
     }
 
     [Fact]
-    public void Game3_DraggingEveryTileHome_EndsWithAScoreFromTheGameTime()
+    public void Game3_DraggingEveryTileHome_ShowsANewBestScoredFromTheGameTime()
     {
         PlayGame3();
 
-        // Game 3 keeps no personal best, so its end panel is the one without.
-        Assert.Null(Item("HighscorePanel/Score"));
-        AssertScoreFromTime("NoHighscorePanel/Score", 1, 100);
+        Assert.Equal("Game 3 - Easy", Text("HighscorePanel/Game"));
+        AssertScoreFromTime("HighscorePanel/Score", 1, 100);
         var cells = Items(@"GameManager_3/Grid/Cell\(Clone\)$");
         Assert.Equal(cells.Select(cell => cell.Rect), Items(@"Cell\(Clone\)/Tile_\d_\d/Image$").Select(tile => tile.Rect));
+        var score = Text("HighscorePanel/Score");
+
+        Do("press HighscorePanel/Main Menu", "press Game 3");
+        Assert.Equal(score, Text("Game/Best"));
     }
 
     [Fact]
@@ -49,8 +52,10 @@ public class GameTests : SceneTest
             Do($"press Game {game}", "wait 4.5", "press Solve", "wait 9");
 
             Assert.Equal("0", Text("NoHighscorePanel/Score"));
-            Do("press NoHighscorePanel/Main Menu");
+            Do(game < 3 ? "press NoHighscorePanel/Main Menu" : "press Restart");
         }
+        // The new game hides the end panel of the one before.
+        Assert.Null(Item("NoHighscorePanel"));
         Assert.Equal(0, Enumerable.Range(0, 5).Sum(picture => PlayerPrefs.GetInt($"Picture_{picture}", 0)) + PlayerPrefs.GetInt("GameTotalScore", 0));
     }
 

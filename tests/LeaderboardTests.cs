@@ -53,6 +53,26 @@ public class LeaderboardTests : SceneTest
     }
 
     [Fact]
+    public async Task ElevenNamesAboveTheTotal_TheScreenListsTen_AndANewBestGetsNoSave()
+    {
+        var client = new HttpClient();
+        for (var i = 1; i <= 11; i++)
+            await client.GetStringAsync($"http://127.0.0.1:{_port}/lb/{LeaderboardServer.PrivateCode}/add/P{i}/{1000000 + i}");
+
+        Do("press Leaderboard");
+        var rows = Enumerable.Range(1, 10).Select(rank => $"{Text($"Entry {rank}/Nr")} {Text($"Entry {rank}/Name")}");
+        Assert.Equal(Enumerable.Range(1, 10).Select(rank => $"{rank}. P{12 - rank}"), rows);
+        Assert.DoesNotContain("Exception", Log.ToString());
+
+        Do("press Back");
+        PlayGame1();
+
+        Assert.Equal("Not enough for the leaderboard", Text("HighscorePanel/No Leaderboard"));
+        Assert.Null(Item("HighscorePanel/Save"));
+        Assert.Null(Item("HighscorePanel/Name"));
+    }
+
+    [Fact]
     public async Task NoServer_LogsTheErrorAndTheGameGoesOn()
     {
         await _server.StopAsync();

@@ -14,9 +14,11 @@ public class RuleTests : SceneTest
         Assert.False(SaveManager.Instance.IsNewScore(1, 500, e_Difficulty.Easy));
         Assert.False(SaveManager.Instance.IsNewScore(1, 400, e_Difficulty.Easy));
         Assert.True(SaveManager.Instance.IsNewScore(2, 300, e_Difficulty.Hard));
-        Assert.False(SaveManager.Instance.IsNewScore(3, 900, e_Difficulty.Easy));
+        Assert.True(SaveManager.Instance.IsNewScore(3, 900, e_Difficulty.Easy));
+        Assert.False(SaveManager.Instance.IsNewScore(3, 800, e_Difficulty.Easy));
 
         Assert.Equal(500, PlayerPrefs.GetInt("ScoreGame_1_Easy", 0));
+        Assert.Equal(900, PlayerPrefs.GetInt("ScoreGame_3_Easy", 0));
         Assert.Equal(800, PlayerPrefs.GetInt("GameTotalScore", 0));
     }
 
