@@ -19,6 +19,8 @@ public class CountDown : MonoBehaviour
     {
         _countDownText.text = 3.ToString();
         gameObject.SetActive(true);
+        // A countdown still running from the game before would start this one early.
+        StopAllCoroutines();
         StartCoroutine(Countdown());
     }
 

@@ -76,7 +76,8 @@ public class GameManager_3 : GameManager
 
 		_gridManager3.ShuffleTiles();
 
-		_gridManager3.SetTilesToInteractable();
+		// The tiles stay still until StartGame, after the countdown.
+		_gridManager3.StopInteractionWithTiles();
 	}
 
 	private void SetupTiles(GridTileObject_3[,] tiles, 

@@ -78,7 +78,8 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!_interactable)
+        // Only a drag that OnBeginDrag started, with the tile on the play canvas, ends here.
+        if (_transform.parent != _canvas.transform)
             return;
         GameManager_3.Instance.IsDragging = false;
         _myCanvas.sortingOrder--;
@@ -88,7 +89,8 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
         foreach (RaycastResult raycastHit in list)
         {
             dropArea = raycastHit.gameObject.GetComponent<DropArea>();
-            if (dropArea != null && dropArea.IsInteractable() && dropArea.CanDrop())
+            // A tile whose interaction stopped during the drag goes back instead.
+            if (_interactable && dropArea != null && dropArea.IsInteractable() && dropArea.CanDrop())
             {
                 // Cleared before Drop so that a target which does not set a position leaves the
                 // tile marked as off the grid.
@@ -180,7 +182,7 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        if (GameManager_3.Instance.IsDragging)
+        if (GameManager_3.Instance.IsDragging || !_interactable)
             return;
         RotateTile();
     }

@@ -33,8 +33,9 @@ public class LeaderBoardPanel : MonoBehaviour
         // HighscoreList is read only after the download has finished.
         yield return SaveManager.Instance.DownloadHighscoresFromDatabase();
 
+        // The list stays null until a download has succeeded.
         HighscoreDataEntry[] highscoreDataEntries = 
-            SaveManager.Instance.HighscoreList;
+            SaveManager.Instance.HighscoreList ?? new HighscoreDataEntry[0];
 
         // Rank is 1-based.
         for (int i = 0, length = highscoreDataEntries.Length; i < length && i < _leaderBoardEntries.Length; 

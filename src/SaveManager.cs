@@ -63,7 +63,7 @@ public class SaveManager : MonoBehaviour
 
     public IEnumerator DownloadHighscoresFromDatabase()
     {
-        UnityWebRequest www = UnityWebRequest.Get(webURL + publicCode + "/pipe/");
+        using UnityWebRequest www = UnityWebRequest.Get(webURL + publicCode + "/pipe/");
         yield return www.SendWebRequest();
 
         if (string.IsNullOrEmpty(www.error))

@@ -79,6 +79,7 @@ public class LeaderboardTests : SceneTest
 
         Do("press Leaderboard");
         Assert.Contains("log: Error downloading", Log.ToString());
+        Assert.DoesNotContain("Exception", Log.ToString());
         Do("press Back", "press Game 1", "wait 4.1");
 
         Assert.Equal("9", Text("Game/Tiles"));

@@ -63,6 +63,19 @@ public class RuleTests : SceneTest
     }
 
     [Fact]
+    public void Game3_TilesTakeNoClickOrDragBeforeTheCountdownEnds_AlsoAfterARestartDuringIt()
+    {
+        Do("press Game 3", "wait 2", "press Restart", "wait 3");
+        var (x, y) = Centre(Items(@"Cell\(Clone\)$")[0]);
+        var tiles = Items(@"Tile_\d_\d/Image$");
+
+        Do("click Tile_1_1", $"drag Tile_0_0 {x} {y}");
+
+        Assert.Equal(tiles, Items(@"Tile_\d_\d/Image$"));
+        Assert.Equal("00:00:00", Text("Game/Timer"));
+    }
+
+    [Fact]
     public void Delete_ClearsEveryPersonalScoreAndTheTotal()
     {
         SaveManager.Instance.IsNewScore(1, 500, e_Difficulty.Easy);
