@@ -42,11 +42,11 @@ public class GalleryPanel : MonoBehaviour
     /// </summary>
     public void OnLeftButton()
     {
-        var imageContainers = _imageContainer.GetImagePairs();
+        var imagePairs = _imageContainer.GetImagePairs();
 
         if (_pictureIndex == 0)
         {
-            _pictureIndex = imageContainers.Count - 1;
+            _pictureIndex = imagePairs.Count - 1;
         }
         else
         {
@@ -58,9 +58,9 @@ public class GalleryPanel : MonoBehaviour
 
     public void OnRightButton()
     {
-        var imageContainers = _imageContainer.GetImagePairs();
+        var imagePairs = _imageContainer.GetImagePairs();
         
-        if (_pictureIndex == imageContainers.Count - 1)
+        if (_pictureIndex == imagePairs.Count - 1)
         {
             _pictureIndex = 0;
         }
@@ -78,12 +78,12 @@ public class GalleryPanel : MonoBehaviour
     /// </summary>
     private void SetupPictures()
     {
-        var imageContainers = _imageContainer.GetImagePairs();
+        var imagePairs = _imageContainer.GetImagePairs();
         var pictureIndex = _pictureIndex;
 
         for (var i = 0; i < _pictureContainer.Length; i++)
         {
-            if (pictureIndex == imageContainers.Count)
+            if (pictureIndex == imagePairs.Count)
             {
                 pictureIndex = 0;
             }
@@ -99,7 +99,7 @@ public class GalleryPanel : MonoBehaviour
                 isUnlocked = true;
             }
             
-            _pictureContainer[i].SetImages(imageContainers[pictureIndex++], isUnlocked);
+            _pictureContainer[i].SetImages(imagePairs[pictureIndex++], isUnlocked);
         }
     }
 

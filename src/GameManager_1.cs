@@ -6,9 +6,9 @@ public class GameManager_1 : GameManager
     [SerializeField] private GridManager_1 gridManager1;
     [SerializeField] private FinishPicture _topImage;
 
-    public override void NewGame(e_Difficulty eDifficulty)
+    public override void NewGame(e_Difficulty difficulty)
     {
-        base.NewGame(eDifficulty);
+        base.NewGame(difficulty);
 
         GridTileObject_1[,] tiles = gridManager1.InitGrid(_gridSizeDataSos[(int)_difficulty]);
         SetupTiles(tiles);

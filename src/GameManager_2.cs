@@ -6,9 +6,9 @@ public class GameManager_2 : GameManager
 {
     [SerializeField] private GridManager_2 _gridManager2;
 
-    public override void NewGame(e_Difficulty edifficulty)
+    public override void NewGame(e_Difficulty difficulty)
     {
-        base.NewGame(edifficulty);
+        base.NewGame(difficulty);
 
         GridTileObject_2[,] tiles = _gridManager2.InitGrid(_gridSizeDataSos[(int)_difficulty]);
         SetupTiles(tiles);

@@ -90,24 +90,24 @@ public class GameManager_3 : GameManager
 
 		_topImage.SetSpriteAndSize(image, GetTopImageScale());
 
-		int x = _gridManager3.GridSize.x;
-		int y = _gridManager3.GridSize.y;
+		int lengthX = _gridManager3.GridSize.x;
+		int lengthY = _gridManager3.GridSize.y;
 
-		int a = 0;
+		int sliceIndex = 0;
 		
-		// Sprites are assigned in row-major order, so index a = j * x + i. In a 4-wide grid, cell
-		// (1,2) gets sprite 9. The base tile and the movable tile share a sprite, so the base
-		// shows the target.
-		for (int j = 0; j < y; j++)
+		// Sprites are assigned in row-major order, so sliceIndex = y * lengthX + x. In a 4-wide
+		// grid, cell (1,2) gets sprite 9. The base tile and the movable tile share a sprite, so the
+		// base shows the target.
+		for (int y = 0; y < lengthY; y++)
 		{
-			for (int i = 0; i < x; i++)
+			for (int x = 0; x < lengthX; x++)
 			{
-				tiles[i, j].SetPlayCanvas(_playCanvas);
+				tiles[x, y].SetPlayCanvas(_playCanvas);
 				
-				gridBaseTiles[i, j].SetSprite(_sprites[a]);
-				tiles[i, j].SetSprite(_sprites[a++]);
+				gridBaseTiles[x, y].SetSprite(_sprites[sliceIndex]);
+				tiles[x, y].SetSprite(_sprites[sliceIndex++]);
 				// Every tile action ends with a completion check.
-				tiles[i, j].OnEndAction += CheckForCompletion;
+				tiles[x, y].OnEndAction += CheckForCompletion;
 			}
 		}
 	}

@@ -121,17 +121,17 @@ public class GridManager_2 : MonoBehaviour
         // coordinates.
         var tempCurrentSpace = _currentSpace;
         var targetTile = _tiles[newSpace.x, newSpace.y];
-        var tile1 = _tiles[tempCurrentSpace.x, tempCurrentSpace.y];
+        var emptyTile = _tiles[tempCurrentSpace.x, tempCurrentSpace.y];
         _tiles[tempCurrentSpace.x, tempCurrentSpace.y] = targetTile;
-        _tiles[newSpace.x, newSpace.y] = tile1;
+        _tiles[newSpace.x, newSpace.y] = emptyTile;
 
         targetTile.SetNewPos(tempCurrentSpace);
-        tile1.SetNewPos(newSpace);
+        emptyTile.SetNewPos(newSpace);
 
         // Position is read after the coordinate swap but before MoveTowardsCo runs, so each tile
         // moves to the other's old anchored position.
-        tile1.MoveTileTo(targetTile.Position);
-        targetTile.MoveTileTo(tile1.Position);
+        emptyTile.MoveTileTo(targetTile.Position);
+        targetTile.MoveTileTo(emptyTile.Position);
         _currentSpace = newSpace;
     }
 

@@ -88,12 +88,12 @@ public class GridManager_3 : MonoBehaviour
         }
     }
 
-    private Vector2 GetRandomPos(RectTransform anchoredPosition)
+    private Vector2 GetRandomPos(RectTransform area)
     {
         // Offsets run from 0 up to the area's size, so they stay inside it only while the tile
         // sits relative to the area's corner.
-        float xVal = UnityEngine.Random.Range(0.0f, anchoredPosition.sizeDelta.x);
-        float yVal = UnityEngine.Random.Range(0.0f, anchoredPosition.sizeDelta.y);
+        float xVal = UnityEngine.Random.Range(0.0f, area.sizeDelta.x);
+        float yVal = UnityEngine.Random.Range(0.0f, area.sizeDelta.y);
         return new Vector2(xVal, yVal);
     }
 

@@ -23,7 +23,7 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
 
     private Canvas _canvas;
 
-    private Transform _prevCanvas;
+    private Transform _previousParent;
 
     private Vector2 _startDragPosition;
 
@@ -60,7 +60,7 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
         if (!_interactable)
             return;
 
-        _prevCanvas = _transform.parent;
+        _previousParent = _transform.parent;
         _startDragPosition = _transform.anchoredPosition;
         //Set tile-Transform to highest hierarchy for clear drawing.
         _transform.SetParent(_canvas.transform);
@@ -101,7 +101,7 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
             }
         }
         // With no valid target, the tile goes back to its earlier parent and position.
-        _transform.SetParent(_prevCanvas);
+        _transform.SetParent(_previousParent);
         SetToPosition(_startDragPosition);
     }
 
@@ -121,9 +121,9 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
         _transform.anchoredPosition = rectTransformPosition;
     }
 
-    public void SetPivot(float f)
+    public void SetPivot(float pivot)
     {
-        _transform.pivot = new Vector2(f, f);
+        _transform.pivot = new Vector2(pivot, pivot);
     }
 
     public void SetCurrentPos(Vector2Int currentPos)

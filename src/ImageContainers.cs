@@ -5,31 +5,31 @@ public class ImageContainers : MonoBehaviour
 {
     [SerializeField] private List<ImagePair> _images;
 
-    public List<Sprite> GetRandomImage(float slizeSize, out Sprite topImage, out int pictureIndex)
+    public List<Sprite> GetRandomImage(float sliceCount, out Sprite topImage, out int pictureIndex)
     {
         pictureIndex = Random.Range(0, _images.Count);
         ImagePair pair = _images[pictureIndex];
         topImage = pair.TopImage;
-        return SliceImage(pair.SolvableImage, slizeSize);
+        return SliceImage(pair.SolvableImage, sliceCount);
     }
 
-    private List<Sprite> SliceImage(Sprite spriteToSlice, float slice)
+    private List<Sprite> SliceImage(Sprite spriteToSlice, float sliceCount)
     {
         List<Sprite> imageSlices = new List<Sprite>();
 
         // Rounds down, so any leftover pixels at the right or top edge are never used.
-        float pixelPerFieldX = Mathf.FloorToInt(spriteToSlice.texture.width / slice);
-        float pixelPerFieldY = Mathf.FloorToInt(spriteToSlice.texture.height / slice);
+        float pixelPerFieldX = Mathf.FloorToInt(spriteToSlice.texture.width / sliceCount);
+        float pixelPerFieldY = Mathf.FloorToInt(spriteToSlice.texture.height / sliceCount);
 
         // Starts at the top row because texture Rect y grows upward. For example, a 300-pixel
-        // height with slice 3 starts at y = 200.
-        float yOffset = (slice - 1) * pixelPerFieldY;
+        // height with sliceCount 3 starts at y = 200.
+        float yOffset = (sliceCount - 1) * pixelPerFieldY;
         float xOffset = 0;
 
-        // Gives slice by slice sprites, row-major from the top left.
-        for (int i = 0; i < slice; i++)
+        // Gives sliceCount by sliceCount sprites, row-major from the top left.
+        for (int i = 0; i < sliceCount; i++)
         {
-            for (int j = 0; j < slice; j++)
+            for (int j = 0; j < sliceCount; j++)
             {
                 Sprite sprite = Sprite.Create(spriteToSlice.texture, new Rect(xOffset, yOffset, pixelPerFieldX, pixelPerFieldY),
                     Vector2.one / 2, 100);

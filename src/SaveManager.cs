@@ -40,8 +40,8 @@ public class SaveManager : MonoBehaviour
     {
         // The name is escaped so characters such as '/' or spaces cannot break the path segments;
         // the score is appended as plain digits.
-        string downloadURL = webURL + privateCode + "/add/" + UnityWebRequest.EscapeURL(userName) + "/" + score;
-        using (UnityWebRequest www = UnityWebRequest.Get(downloadURL))
+        string uploadURL = webURL + privateCode + "/add/" + UnityWebRequest.EscapeURL(userName) + "/" + score;
+        using (UnityWebRequest www = UnityWebRequest.Get(uploadURL))
         {
             yield return www.SendWebRequest();
 
@@ -140,10 +140,10 @@ public class SaveManager : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             e_Difficulty diff = (e_Difficulty)i;
-            int d1 = PlayerPrefs.GetInt($"ScoreGame_1_{diff}",0);
-            int d2 = PlayerPrefs.GetInt($"ScoreGame_2_{diff}",0);
+            int game1Score = PlayerPrefs.GetInt($"ScoreGame_1_{diff}",0);
+            int game2Score = PlayerPrefs.GetInt($"ScoreGame_2_{diff}",0);
                 
-            total += d1 + d2;
+            total += game1Score + game2Score;
         }
 
         PlayerPrefs.SetInt("GameTotalScore",total);

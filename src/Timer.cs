@@ -47,8 +47,8 @@ public class Timer : MonoBehaviour
         int minutes = Mathf.FloorToInt(intTime / 60f);
         int seconds = Mathf.FloorToInt(intTime % 60f);
         // Shows hundredths in the last field: 75.468 seconds gives 468 ms, then 46, so "01:15:46".
-        var milliSeconds = Mathf.FloorToInt((currentTime - Mathf.Floor(currentTime)) * 1000)/10;
-        string textTime = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, milliSeconds);
+        var hundredths = Mathf.FloorToInt((currentTime - Mathf.Floor(currentTime)) * 1000)/10;
+        string textTime = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, hundredths);
         return textTime;
     }
 

@@ -17,13 +17,13 @@ public class YourScores : MonoBehaviour
         for (int i = 0; i < 4; i++)
         {
             e_Difficulty diff = (e_Difficulty)i;
-            int d1 = PlayerPrefs.GetInt($"ScoreGame_1_{diff}",0);
-            int d2 = PlayerPrefs.GetInt($"ScoreGame_2_{diff}",0);
-            int d3 = PlayerPrefs.GetInt($"ScoreGame_3_{diff}",0);
+            int game1Score = PlayerPrefs.GetInt($"ScoreGame_1_{diff}",0);
+            int game2Score = PlayerPrefs.GetInt($"ScoreGame_2_{diff}",0);
+            int game3Score = PlayerPrefs.GetInt($"ScoreGame_3_{diff}",0);
 
-            _game1Texts[i].text = d1.ToString();
-            _game2Texts[i].text = d2.ToString();
-            _game3Texts[i].text = d3.ToString();
+            _game1Texts[i].text = game1Score.ToString();
+            _game2Texts[i].text = game2Score.ToString();
+            _game3Texts[i].text = game3Score.ToString();
         }
         
         var total = PlayerPrefs.GetInt("GameTotalScore", 0);

@@ -14,10 +14,10 @@ namespace DragAndDrop
         /// Picks a point within the area's size, measured from its pivot, so the tile lands
         /// somewhere inside the drop area.
         /// </summary>
-        private Vector2 GetRandomPos(RectTransform anchoredPosition)
+        private Vector2 GetRandomPos(RectTransform area)
         {
-            var xPosition = Random.Range(0, anchoredPosition.sizeDelta.x);
-            var yPosition = Random.Range(0, anchoredPosition.sizeDelta.y);
+            var xPosition = Random.Range(0, area.sizeDelta.x);
+            var yPosition = Random.Range(0, area.sizeDelta.y);
 
             return new Vector2(xPosition, yPosition);
         }
