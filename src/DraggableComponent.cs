@@ -36,12 +36,11 @@ public class DraggableComponent : MonoBehaviour, IBeginDragHandler, IDragHandler
     {
         List<RaycastResult> list = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, list);
-        DropArea dropArea = null;
         // RaycastAll returns hits nearest first, so the topmost DropArea under the pointer is the
         // one found.
         foreach (RaycastResult raycastHit in list)
         {
-            dropArea = raycastHit.gameObject.GetComponent<DropArea>();
+            DropArea dropArea = raycastHit.gameObject.GetComponent<DropArea>();
             if (dropArea != null && dropArea.IsInteractable())
             {
                 return;

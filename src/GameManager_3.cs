@@ -83,8 +83,6 @@ public class GameManager_3 : GameManager
 	private void SetupTiles(GridTileObject_3[,] tiles, 
 		GridBaseTile[,] gridBaseTiles)
 	{
-		_sprites = new List<Sprite>();
-
 		_sprites = _imageContainers.GetRandomImage(tiles.GetLength(0), out 
 			Sprite image, out _pictureIndex);
 

@@ -119,13 +119,12 @@ public class GridManager_2 : MonoBehaviour
     {
         // Swaps the empty slot with the tile at newSpace in both the array and the tile
         // coordinates.
-        var tempCurrentSpace = _currentSpace;
         var targetTile = _tiles[newSpace.x, newSpace.y];
-        var emptyTile = _tiles[tempCurrentSpace.x, tempCurrentSpace.y];
-        _tiles[tempCurrentSpace.x, tempCurrentSpace.y] = targetTile;
+        var emptyTile = _tiles[_currentSpace.x, _currentSpace.y];
+        _tiles[_currentSpace.x, _currentSpace.y] = targetTile;
         _tiles[newSpace.x, newSpace.y] = emptyTile;
 
-        targetTile.SetNewPos(tempCurrentSpace);
+        targetTile.SetNewPos(_currentSpace);
         emptyTile.SetNewPos(newSpace);
 
         // Position is read after the coordinate swap but before MoveTowardsCo runs, so each tile

@@ -77,12 +77,11 @@ public class GridManager_3 : MonoBehaviour
     {
         // Random.Range with int arguments excludes the maximum, so every index stays within the
         // array; an empty array would fail here.
-        int rndRectIndex = _shuffledPositions.Length;
         for (int y = 0; y < _gridSize.y; y++)
         {
             for (int x = 0; x < _gridSize.x; x++)
             {
-                int randomIndex = Random.Range(0, rndRectIndex);
+                int randomIndex = Random.Range(0, _shuffledPositions.Length);
                 _tiles[x, y].SetParentAndPosition(_shuffledPositions[randomIndex], GetRandomPos(_shuffledPositions[randomIndex]));
             }
         }
@@ -92,8 +91,8 @@ public class GridManager_3 : MonoBehaviour
     {
         // Offsets run from 0 up to the area's size, so they stay inside it only while the tile
         // sits relative to the area's corner.
-        float xVal = UnityEngine.Random.Range(0.0f, area.sizeDelta.x);
-        float yVal = UnityEngine.Random.Range(0.0f, area.sizeDelta.y);
+        float xVal = Random.Range(0.0f, area.sizeDelta.x);
+        float yVal = Random.Range(0.0f, area.sizeDelta.y);
         return new Vector2(xVal, yVal);
     }
 

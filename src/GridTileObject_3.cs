@@ -85,10 +85,9 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
         _myCanvas.sortingOrder--;
         List<RaycastResult> list = new List<RaycastResult>();
         EventSystem.current.RaycastAll(eventData, list);
-        DropArea dropArea = null;
         foreach (RaycastResult raycastHit in list)
         {
-            dropArea = raycastHit.gameObject.GetComponent<DropArea>();
+            DropArea dropArea = raycastHit.gameObject.GetComponent<DropArea>();
             // A tile whose interaction stopped during the drag goes back instead.
             if (_interactable && dropArea != null && dropArea.IsInteractable() && dropArea.CanDrop())
             {
@@ -170,7 +169,7 @@ public class GridTileObject_3 : GridTileObject, IBeginDragHandler, IDragHandler,
         }
         else
         {
-            _direction = (e_Direction)(((int)_direction) + 1);
+            _direction += 1;
         }
     }
 

@@ -43,9 +43,7 @@ public class HighscorePanel : MonoBehaviour
 		gameObject.SetActive(true);
 
 		// The name input and save button appear only when the score qualifies for the leaderboard.
-		bool newScore = SaveManager.Instance.IsNewLeaderBoardScore();
-
-		if (newScore)
+		if (SaveManager.Instance.IsNewLeaderBoardScore())
 		{
 			_saveButton.SetActive(true);
 			_inputTextField.SetActive(true);

@@ -38,8 +38,7 @@ public class LeaderBoardPanel : MonoBehaviour
             SaveManager.Instance.HighscoreList ?? new HighscoreDataEntry[0];
 
         // Rank is 1-based.
-        for (int i = 0, length = highscoreDataEntries.Length; i < length && i < _leaderBoardEntries.Length; 
-            i++)
+        for (int i = 0; i < highscoreDataEntries.Length && i < _leaderBoardEntries.Length; i++)
         {
             _leaderBoardEntries[i].SetEntry(highscoreDataEntries[i], i + 1);
         }

@@ -48,8 +48,7 @@ public class Timer : MonoBehaviour
         int seconds = Mathf.FloorToInt(intTime % 60f);
         // Shows hundredths in the last field: 75.468 seconds gives 468 ms, then 46, so "01:15:46".
         var hundredths = Mathf.FloorToInt((currentTime - Mathf.Floor(currentTime)) * 1000)/10;
-        string textTime = string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, hundredths);
-        return textTime;
+        return string.Format("{0:00}:{1:00}:{2:00}", minutes, seconds, hundredths);
     }
 
     public float GetTime()
